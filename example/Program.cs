@@ -50,8 +50,9 @@ public static class Scenes {
 		prefabs.SetActive (false);
 		GameObject piece = new GameObject ("RoadPiece") { tag = "Road" };
 		piece.transform.parent = prefabs.transform;
-		Add<BoxCollider> ("Obstacle", piece.transform).gameObject.tag = "Enemy";
-		piece.transform.GetComponentsInChildren<Transform> () [1].localPosition = new Vector3 (5f, 0.5f);
+		BoxCollider obstacle = Add<BoxCollider> ("Obstacle", piece.transform);
+		obstacle.gameObject.tag = "Enemy";
+		obstacle.transform.localPosition = new Vector3 (5f, 0.5f);
 		RoadSpawner spawner = Add<RoadSpawner> ("Road");
 		spawner.transform.position = new Vector3 (-5f, 0f);
 		spawner.roadPrefab = piece;
