@@ -169,7 +169,7 @@ public class CarController : MonoBehaviour {
 			}
 
 			crashedCar.SetActive (true);
-			crashedCar.transform.position = new Vector3(transform.position.x, crashedCar.transform.position.y + 0.5f ,transform.position.z);
+			crashedCar.transform.position = new Vector3(transform.position.x, transform.position.y + 0.5f ,transform.position.z);
 			crashedCar.GetComponent<Rigidbody> ().AddForce (Vector3.left * 150f);
 			crashedCar.GetComponent<AudioSource> ().PlayOneShot (sfx_death);
 			particle.transform.position = transform.position;

@@ -16,6 +16,7 @@ public class GooglePlayMgr : MonoBehaviour {
 	#endregion
 	
 	private string leaderBoardIdLocal;
+	public Dictionary<int, int> usersScores;
 
 	#region
 	
@@ -37,7 +38,7 @@ public class GooglePlayMgr : MonoBehaviour {
 	}
 	
 	
-	public void LoginIn()
+	public void LoginIn(System.Action onLogin = null)
 	{
 		if(!Social.localUser.authenticated)
 		{
@@ -52,6 +53,8 @@ public class GooglePlayMgr : MonoBehaviour {
 					print ("You have successfully logged in");
 					// Stats are requested only after a successful sign-in.
 					UserRewardIfDailyLogin();
+					if (onLogin != null)
+						onLogin ();
 				} else {
 					print ("Login failed..");
 				}
@@ -100,15 +103,13 @@ public class GooglePlayMgr : MonoBehaviour {
 	
 	public void GetUserScores_(){
 
-		Dictionary<int, int> usersScores = new Dictionary<int, int> ();
+		usersScores = new Dictionary<int, int> ();
 		Social.LoadScores (leaderBoardIdLocal, scores => {
 			if (scores.Length > 0) {
 				Debug.Log ("Got " + scores.Length + " scores");
 				foreach(IScore temScore in scores)
 				{
-					// Add throws on a repeated rank, and int.Parse throws when formattedValue is
-					// not a plain integer.
-					usersScores.Add(temScore.rank, int.Parse(temScore.formattedValue));
+					usersScores[temScore.rank] = (int)temScore.value;
 					
 				}
 			}
@@ -121,7 +122,7 @@ public class GooglePlayMgr : MonoBehaviour {
 	// updated function for new social API
 	public void GetUserScores(){
 		
-		Dictionary<int, int> usersScores = new Dictionary<int, int> ();
+		usersScores = new Dictionary<int, int> ();
 		ILeaderboard l = Social.CreateLeaderboard();
 		l.id = leaderBoardIdLocal;
 		l.LoadScores(result => {
@@ -131,7 +132,7 @@ public class GooglePlayMgr : MonoBehaviour {
 			Debug.Log ("Received " + l.scores.Length + " scores");
 			foreach (IScore temScore in l.scores) {
 				
-				usersScores.Add (temScore.rank, int.Parse (temScore.formattedValue));
+				usersScores [temScore.rank] = (int) temScore.value;
 			}
 			
 		});
@@ -173,9 +174,8 @@ public class GooglePlayMgr : MonoBehaviour {
 	{
 		if(!playerIsLoggedIn())
 		{
-			// LoginIn only starts sign-in, so the leaderboard UI is requested before sign-in
-			// completes.
-			LoginIn();
+			LoginIn(ShowLeaderUI);
+			return;
 		}
 		
 		PlayGamesPlatform.Instance.ShowLeaderboardUI(googleLeaderBoardId);
@@ -185,7 +185,8 @@ public class GooglePlayMgr : MonoBehaviour {
 	{
 		if(!playerIsLoggedIn())
 		{
-			LoginIn();
+			LoginIn(ShowLeaderUIAll);
+			return;
 		}
 		
 		PlayGamesPlatform.Instance.ShowLeaderboardUI();

@@ -358,6 +358,7 @@ namespace UnityEngine.SocialPlatforms {
 
 	public interface IScore {
 		int rank { get; }
+		long value { get; }
 		string formattedValue { get; }
 	}
 
@@ -376,7 +377,8 @@ namespace UnityEngine.SocialPlatforms {
 
 	class Score : IScore {
 		public int rank { get; set; }
-		public string formattedValue { get; set; }
+		public long value { get; set; }
+		public string formattedValue => value.ToString ("N0");
 	}
 
 	class Leaderboard : ILeaderboard {
@@ -410,7 +412,7 @@ namespace UnityEngine.SocialPlatforms {
 		}
 
 		internal IScore[] Scores (string board) => localUser.authenticated && scores.ContainsKey (board)
-			? new IScore[] { new Score { rank = 1, formattedValue = scores [board].ToString () } }
+			? new IScore[] { new Score { rank = 1, value = scores [board] } }
 			: new IScore[0];
 	}
 }

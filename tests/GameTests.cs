@@ -143,6 +143,7 @@ public class GameTests {
 		Scenes.Hit ("Enemy", 8);
 		Assert.False (Car.GetComponentsInChildren<MeshRenderer> () [0].enabled);
 		Assert.True (Car.crashedCar.activeSelf);
+		Assert.Equal (Car.transform.position.y + 0.5f, Car.crashedCar.transform.position.y);
 		Assert.True (Car.particle.isPlaying);
 		Wait (1);
 		int score = (int) Math.Round (CarX);
@@ -234,10 +235,11 @@ public class GameTests {
 	public void LeaderboardAchievementsAndEvents () {
 		Game (0);
 		GooglePlayMgr mgr = GooglePlayMgr.mInstance;
-		mgr.PostScore (123);
+		mgr.PostScore (1234);
 		mgr.GetUserScores ();
+		Assert.Equal (1234, mgr.usersScores [1]);
 		mgr.GetUserScores_ ();
-		Assert.Equal (123, games.scores ["yourAndroidLeaderboardId"]);
+		Assert.Equal (1234, mgr.usersScores [1]);
 		Assert.Contains ("Received 1 scores", Log);
 		Assert.Contains ("Got 1 scores", Log);
 		mgr.UnlockAchievement ("YOUR_ACHIEVEMENT_ID");
