@@ -77,25 +77,25 @@ public class GameManager : MonoBehaviour {
 	void Update() {
 
 
-		if (SwipeScript.Instace.swipeDirection == SwipeScript.SwipeDirection.Up) {
+		if (SwipeScript.Instance.swipeDirection == SwipeScript.SwipeDirection.Up) {
 			// Do whatever when user swipes up
 
 
 			curRotatingRoad.transform.DOLocalRotate (new Vector3 (90f, 0, 0f), rotationTime, RotateMode.LocalAxisAdd);
 
 			// Setting the swipe to Empty consumes it, so one gesture rotates the road only once.
-			SwipeScript.Instace.swipeDirection = SwipeScript.SwipeDirection.Empty;
+			SwipeScript.Instance.swipeDirection = SwipeScript.SwipeDirection.Empty;
 
 
 		}
-		else if (SwipeScript.Instace.swipeDirection == SwipeScript.SwipeDirection.Down) {
+		else if (SwipeScript.Instance.swipeDirection == SwipeScript.SwipeDirection.Down) {
 			// Do whatever when user swipes down
 			curRotatingRoad.transform.DOLocalRotate (new Vector3 (-90f, 0, 0f), rotationTime, RotateMode.LocalAxisAdd);
 
-			SwipeScript.Instace.swipeDirection = SwipeScript.SwipeDirection.Empty;
+			SwipeScript.Instance.swipeDirection = SwipeScript.SwipeDirection.Empty;
 		}
 
-		else if (SwipeScript.Instace.swipeDirection == SwipeScript.SwipeDirection.Touch) {
+		else if (SwipeScript.Instance.swipeDirection == SwipeScript.SwipeDirection.Touch) {
 
 
 			// Taps alternate between the Lift and Down triggers. Only this flag tracks which one
@@ -116,7 +116,7 @@ public class GameManager : MonoBehaviour {
 			}
 
 
-			SwipeScript.Instace.swipeDirection = SwipeScript.SwipeDirection.Empty;
+			SwipeScript.Instance.swipeDirection = SwipeScript.SwipeDirection.Empty;
 
 
 		}

@@ -3,7 +3,7 @@ using System;
 
 public class SwipeScript : MonoBehaviour {
 
-	public static SwipeScript Instace;
+	public static SwipeScript Instance;
 
 	public enum SwipeDirection { Empty, Up, Down, Touch }
 
@@ -15,7 +15,7 @@ public class SwipeScript : MonoBehaviour {
 	Vector3 pressPos;
 
 	void Awake(){
-		Instace = this;
+		Instance = this;
 	}
 
 	void Update () {
