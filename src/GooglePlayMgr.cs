@@ -158,10 +158,7 @@ public class GooglePlayMgr : MonoBehaviour {
 	
 	public void PostScore(int _score)
 	{
-		string leaderBoardId = string.Empty;
-		leaderBoardId = googleLeaderBoardId;
-		
-		Social.ReportScore (_score, leaderBoardId, (bool success) => { 
+		Social.ReportScore (_score, googleLeaderBoardId, (bool success) => { 
 			if(success)
 			{
 				print ("Score Posted..");
