@@ -117,10 +117,10 @@ public class MenuManager : MonoBehaviour {
 		TopScoreStart.text = "TOP: " + _score;
 	}
 
-	public void HideButtonPause(bool _hide)
+	public void HideButtonPause(bool _show)
 	{
 		// The argument is the active state, so passing true shows the button.
-		ButtonPause.SetActive (_hide);
+		ButtonPause.SetActive (_show);
 	}
 	
 	public void ShowHelpMenu(bool _show){
